@@ -59,7 +59,7 @@ namespace UnityEngine
 
         public static void DontDestroyOnLoad(Object target)
         {
-            ((target as Component)?.gameObject ?? (GameObject)target).KeptOnLoad = true;
+            ((GameObject)target).KeptOnLoad = true;
         }
 
         /// <summary>
