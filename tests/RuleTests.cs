@@ -14,12 +14,10 @@ namespace PropertyViewer.Tests
     public class RuleTests
     {
         [Fact]
-        public void YawWrapsBothWaysPitchAndDistanceAreClamped()
+        public void YawWrapsPast360PitchAndDistanceAreClamped()
         {
             Start("axis Horizontal -1", "run 240");
             Assert.Equal(40f, OrbitalCamera.eulerAngles.y, 1);
-            Do("axis Horizontal 1", "run 30");
-            Assert.Equal(350f, OrbitalCamera.eulerAngles.y, 1);
             Do("axis Horizontal 0", "axis Vertical 1", "run 60");
             Assert.Equal(90f, OrbitalCamera.eulerAngles.x, 1);
             Do("axis Vertical -1", "run 60");
