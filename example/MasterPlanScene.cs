@@ -35,6 +35,8 @@ namespace PropertyViewer.Example
             var camera = new GameObject("Orbital Camera").AddComponent<Camera>();
             camera.transform.rotation = Quaternion.Euler(30f, 0f, 0f);
             camera.transform.position = camera.transform.rotation * new Vector3(0f, 0f, -15f);
+            var walkCamera = new GameObject("Walk Camera").AddComponent<Camera>();
+            walkCamera.gameObject.SetActive(false);
             var bounds = new GameObject("Orbital Bounds").AddComponent<MeshRenderer>();
             bounds.bounds = new Bounds(new Vector3(0f, 0f, 0f), new Vector3(20f, 1f, 20f));
             new GameObject("EventSystem").AddComponent<EventSystem>();
@@ -56,6 +58,7 @@ namespace PropertyViewer.Example
             controller.OrbitalCamera = camera;
             controller.OrbitalPivot = pivot;
             controller.OrbitalBounds = bounds;
+            controller.WalkCamera = walkCamera;
             controller.DebugText = debugText;
 
             var managers = new GameObject("Managers");

@@ -150,7 +150,7 @@ namespace PropertyViewer.Example
         {
             var controller = CameraController.Instance;
             var camera = controller.OrbitalCamera.transform;
-            output.WriteLine($"camera position {Xyz(camera.position)} euler {Xyz(camera.eulerAngles)}");
+            output.WriteLine($"camera position {Xyz(camera.position)} euler {Xyz(camera.eulerAngles)} active {camera.gameObject.activeSelf} walk camera active {controller.WalkCamera.gameObject.activeSelf}");
             output.WriteLine($"pivot {Xyz(controller.OrbitalPivot.position)} enabled {controller.Enabled} autorotate {controller.OrbitalAutoRotate}");
             output.WriteLine($"debug {controller.DebugText.text.Replace('\n', ' ')}");
             var fps = Object.FindObjectsOfType<FpsText>()[0].GetComponent<Text>();

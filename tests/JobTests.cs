@@ -277,6 +277,12 @@ namespace PropertyViewer.Tests
             Do("mode Orbital", "run 10");
             Assert.True(OrbitalCamera.gameObject.activeSelf);
             Assert.Equal(360f - (1000f / 60f), OrbitalCamera.eulerAngles.y, 1);
+            var walkCamera = CameraController.Instance.WalkCamera.gameObject;
+            Do("mode Walk");
+            Assert.False(OrbitalCamera.gameObject.activeSelf);
+            Assert.True(walkCamera.activeSelf);
+            Do("mode Orbital");
+            Assert.False(walkCamera.activeSelf);
         }
 
         [Fact]

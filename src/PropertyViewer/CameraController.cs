@@ -239,6 +239,13 @@ namespace PropertyViewer
         /// <param name="mode">The camera mode</param>
         public void SetMode(CameraMode mode)
         {
+            // The camera of the mode being left goes off, so the walk camera does not stay on
+            // after a switch back to orbital.
+            if (this.activeCamera != null)
+            {
+                this.activeCamera.gameObject.SetActive(false);
+            }
+
             switch (mode)
             {
                 case CameraMode.Orbital:
@@ -247,6 +254,7 @@ namespace PropertyViewer
                 case CameraMode.Tween:
                     break;
                 case CameraMode.Walk:
+                    this.activeCamera = this.WalkCamera;
                     break;
                 default:
                     throw new ArgumentOutOfRangeException("mode");
