@@ -239,8 +239,7 @@ namespace PropertyViewer
         /// <param name="mode">The camera mode</param>
         public void SetMode(CameraMode mode)
         {
-            // The camera of the mode being left goes off, so the walk camera does not stay on
-            // after a switch back to orbital.
+            // The camera of the mode being left goes off; the new mode's camera goes on below.
             if (this.activeCamera != null)
             {
                 this.activeCamera.gameObject.SetActive(false);
