@@ -271,10 +271,10 @@ namespace PropertyViewer.MasterPlan
             this.ResetPoiTextImage();
             this.PoiTextImage.enabled = true;
 
-            var eularAngles = this.PoiTextImage.transform.eulerAngles;
+            var eulerAngles = this.PoiTextImage.transform.eulerAngles;
             // Starts edge-on at 90 degrees on X and flips to face the viewer over 0.2 s.
-            eularAngles.x = 90f;
-            this.PoiTextImage.transform.eulerAngles = eularAngles;
+            eulerAngles.x = 90f;
+            this.PoiTextImage.transform.eulerAngles = eulerAngles;
             LeanTween.rotateX(this.PoiTextImage.gameObject, 0f, 0.2f).setEase(LeanTweenType.easeOutSine);
         }
 
@@ -315,9 +315,9 @@ namespace PropertyViewer.MasterPlan
         /// </summary>
         private void ResetPoiTextImage()
         {
-            var g = this.PoiTextImage.color;
-            g.a = 1;
-            this.PoiTextImage.color = g;
+            var color = this.PoiTextImage.color;
+            color.a = 1;
+            this.PoiTextImage.color = color;
 
             this.PoiTextImage.SetNativeSize();
         }
