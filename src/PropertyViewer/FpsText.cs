@@ -39,8 +39,7 @@ namespace PropertyViewer
             {
                 // display two fractional digits (f2 format)
                 var fps = accumulatedFps / framesDrawn;
-                var format = string.Format("{0:F2} FPS", fps);
-                text.text = format;
+                text.text = string.Format("{0:F2} FPS", fps);
                 // Below 10 shows red, 10 up to 30 yellow, 30 and above green.
                 if (fps < 10)
                 {
