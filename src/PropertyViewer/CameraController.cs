@@ -172,7 +172,7 @@ namespace PropertyViewer
         }
 
         /// <summary>
-        /// Determines whether the input values is a number
+        /// Determines whether any of the input values is not a number
         /// </summary>
         /// <param name="inputValues">The input values.</param>
         private bool IsNaN(params float[] inputValues)
@@ -204,8 +204,7 @@ namespace PropertyViewer
 
             if (this.OrbitalCamera == null)
             {
-                var o = new GameObject("Orbital Camera");
-                this.OrbitalCamera = o.AddComponent<Camera>();
+                this.OrbitalCamera = new GameObject("Orbital Camera").AddComponent<Camera>();
             }
 
             if (this.OrbitalPivot == null)
